@@ -1,0 +1,15 @@
+using UnityEngine;
+public class ReporterGUI : MonoBehaviour
+{
+	private Reporter reporter;
+
+	private void Awake()
+	{
+		reporter = base.gameObject.GetComponent<Reporter>();
+	}
+
+	private void OnGUI()
+	{
+		reporter.OnGUIDraw();
+	}
+}
