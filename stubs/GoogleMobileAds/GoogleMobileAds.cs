@@ -1,0 +1,169 @@
+// Stand-in for the Google Mobile Ads service (GoogleMobileAds.Api): no ad server is reached. A
+// request fills at once with a blank ad unless the host has switched Fill off; a shown interstitial
+// or rewarded video opens and closes again, raising its events; native ads carry what the host
+// gives them (blank by default).
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace GoogleMobileAds.Api
+{
+    public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center }
+
+    public class AdSize
+    {
+        public int Width { get; }
+        public int Height { get; }
+        public AdSize(int width, int height) { Width = width; Height = height; }
+        public static readonly AdSize Banner = new AdSize(320, 50);
+        public static readonly AdSize MediumRectangle = new AdSize(300, 250);
+        public static readonly AdSize IABBanner = new AdSize(468, 60);
+        public static readonly AdSize Leaderboard = new AdSize(728, 90);
+        public static readonly AdSize SmartBanner = new AdSize(-1, -2);
+    }
+
+    public class AdRequest
+    {
+        public class Builder
+        {
+            public AdRequest Build() => new AdRequest();
+        }
+    }
+
+    public class AdFailedToLoadEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
+
+    /// <summary>The host's switches for the service stand-in.</summary>
+    public static class MobileAdsService
+    {
+        /// <summary>Whether requests fill.</summary>
+        public static bool Fill = true;
+        /// <summary>What a native request loads: an app-install ad, else a content ad, else nothing.</summary>
+        public static NativeAppInstallAd NextAppInstallAd = new NativeAppInstallAd();
+        public static NativeContentAd NextContentAd;
+
+        internal static void Load(object sender, EventHandler<EventArgs> loaded, EventHandler<AdFailedToLoadEventArgs> failed, Action filled)
+        {
+            if (Fill) { filled(); loaded?.Invoke(sender, EventArgs.Empty); }
+            else failed?.Invoke(sender, new AdFailedToLoadEventArgs { Message = "No fill" });
+        }
+    }
+
+    public class BannerView
+    {
+        public string AdUnitId { get; }
+        public AdSize Size { get; }
+        public AdPosition Position { get; }
+        public bool IsLoaded { get; private set; }
+        public bool IsShowing { get; private set; }
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { AdUnitId = adUnitId; Size = adSize; Position = position; }
+        public void LoadAd(AdRequest request) => MobileAdsService.Load(this, OnAdLoaded, OnAdFailedToLoad, () => { IsLoaded = true; IsShowing = true; });
+        public void Show() => IsShowing = IsLoaded;
+        public void Hide() => IsShowing = false;
+        public void Destroy() { IsLoaded = IsShowing = false; }
+    }
+
+    public class InterstitialAd
+    {
+        bool loaded;
+        public string AdUnitId { get; }
+        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
+        public InterstitialAd(string adUnitId) { AdUnitId = adUnitId; }
+        public void LoadAd(AdRequest request) => MobileAdsService.Load(this, OnAdLoaded, OnAdFailedToLoad, () => loaded = true);
+        public bool IsLoaded() => loaded;
+        public void Show()
+        {
+            if (!loaded) return;
+            loaded = false;
+            OnAdOpening?.Invoke(this, EventArgs.Empty);
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+        public void Destroy() => loaded = false;
+    }
+
+    public class Reward : EventArgs
+    {
+        public string Type { get; set; }
+        public double Amount { get; set; }
+    }
+
+    public class RewardBasedVideoAd
+    {
+        bool loaded;
+        public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
+        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<Reward> OnAdRewarded;
+
+        public void LoadAd(AdRequest request, string adUnitId) => MobileAdsService.Load(this, OnAdLoaded, OnAdFailedToLoad, () => loaded = true);
+        public bool IsLoaded() => loaded;
+        public void Show()
+        {
+            if (!loaded) return;
+            loaded = false;
+            OnAdOpening?.Invoke(this, EventArgs.Empty);
+            OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    public class NativeAppInstallAd
+    {
+        public Texture2D AdChoicesLogo, Icon;
+        public List<Texture2D> Images = new List<Texture2D>();
+        public string Headline = "", Body = "", Price = "", CallToAction = "", Store = "";
+        public Texture2D GetAdChoicesLogoTexture() => AdChoicesLogo;
+        public List<Texture2D> GetImageTextures() => Images;
+        public Texture2D GetIconTexture() => Icon;
+        public string GetHeadlineText() => Headline;
+        public string GetBodyText() => Body;
+        public string GetCallToActionText() => CallToAction;
+        public string GetPrice() => Price;
+        public string GetStore() => Store;
+    }
+
+    public class NativeContentAd
+    {
+        public Texture2D AdChoicesLogo, Logo;
+        public List<Texture2D> Images = new List<Texture2D>();
+        public string Advertiser = "", Body = "", CallToAction = "", Headline = "";
+        public Texture2D GetAdChoicesLogoTexture() => AdChoicesLogo;
+        public string GetAdvertiserText() => Advertiser;
+        public string GetBodyText() => Body;
+        public string GetCallToActionText() => CallToAction;
+        public string GetHeadlineText() => Headline;
+        public List<Texture2D> GetImageTextures() => Images;
+        public Texture2D GetLogoTexture() => Logo;
+    }
+
+    public class NativeAppInstallAdEventArgs : EventArgs { public NativeAppInstallAd nativeAppInstallAd { get; set; } }
+    public class NativeContentAdEventArgs : EventArgs { public NativeContentAd nativeContentAd { get; set; } }
+
+    /// <summary>Loads native app-install and content ads for one ad unit.</summary>
+    public class AdLoader
+    {
+        public string AdUnitId { get; }
+        public event EventHandler<NativeAppInstallAdEventArgs> OnAppInstallAdLoaded;
+        public event EventHandler<NativeContentAdEventArgs> OnContentAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
+        public AdLoader(string adUnitId) { AdUnitId = adUnitId; }
+
+        public void LoadAd(AdRequest request)
+        {
+            if (MobileAdsService.Fill && MobileAdsService.NextAppInstallAd != null)
+                OnAppInstallAdLoaded?.Invoke(this, new NativeAppInstallAdEventArgs { nativeAppInstallAd = MobileAdsService.NextAppInstallAd });
+            else if (MobileAdsService.Fill && MobileAdsService.NextContentAd != null)
+                OnContentAdLoaded?.Invoke(this, new NativeContentAdEventArgs { nativeContentAd = MobileAdsService.NextContentAd });
+            else
+                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+        }
+    }
+}
