@@ -48,5 +48,7 @@ public static class Program
         Console.WriteLine("[scene " + Host.LoadedScene + "] panels: " + string.Join(", ", panels));
         foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.text != ""))
             Console.WriteLine("  " + t.name + ": " + t.text);
+        var locked = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => !b.enabled).Select(b => b.name).ToList();
+        if (locked.Count > 0) Console.WriteLine("  locked buttons: " + string.Join(", ", locked));
     }
 }

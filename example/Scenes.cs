@@ -67,7 +67,7 @@ public static class Scenes
         {
             Sequence(false, AdNetwork.EMPTY, AdNetwork.ADMOBINTERSTITIAL),
             Sequence(true, AdNetwork.EMPTY, AdNetwork.ADMOBINTERSTITIAL),
-            Sequence(false, AdNetwork.UnityVideo, AdNetwork.ADMOBINTERSTITIAL, AdNetwork.ADMOBHOUSEINTERSTITIAL),
+            Sequence(false, AdNetwork.UnityVideo, AdNetwork.ADMOBINTERSTITIAL),
         };
         return sdk;
     }

@@ -45,5 +45,15 @@ public abstract class GameTest
         return c;
     }
 
+    /// <summary>Sends an engine message about another object to target's object, as the physics
+    /// does: OnTrigger… get its collider, OnCollision… a Collision, others the object.</summary>
+    protected static void Touch(Component target, string message, GameObject other)
+    {
+        object arg = message.StartsWith("OnCollision") ? new Collision(other)
+            : message.StartsWith("OnTrigger") ? other.GetComponent<Collider>() ?? other.AddComponent<BoxCollider>()
+            : (object)other;
+        target.SendMessage(message, arg);
+    }
+
     protected static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 }
