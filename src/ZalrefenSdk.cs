@@ -207,6 +207,7 @@ public class ZalrefenSdk : MonoBehaviour {
  	/// </summary>
  	void initialize() {
 		if (!initialized) {
+			bundleIdentifier = Application.identifier;
 			if (androidStore == AndroidStore.Amazon) {
 				store = "amazon";
 				rateUsURL = amRateUsURL+bundleIdentifier;
