@@ -15,6 +15,8 @@ public abstract class GameTest
     protected GameTest()
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefs);
+        // Downloads go to a closed port on this machine unless a test serves them itself.
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
         File.Delete(prefs);
         PlayerPrefs.Reload();
         Host.Reset();
