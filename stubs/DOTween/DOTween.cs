@@ -11,9 +11,9 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InExpo, OutExpo, InOutExpo }
+    public enum Ease { OutQuad, Linear }
 
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast }
 
     public class Tween : YieldInstruction
     {
@@ -26,7 +26,6 @@ namespace DG.Tweening
         internal Action<float> apply;
         internal TweenCallback onComplete, onUpdate;
         internal override bool Waiting => !complete;
-        public bool IsComplete() => complete;
     }
 
     public class Tweener : Tween { }
@@ -74,19 +73,7 @@ namespace DG.Tweening
 
         static float Eased(Ease ease, float x)
         {
-            switch (ease)
-            {
-                case Ease.Linear: return x;
-                case Ease.InSine: return 1 - (float)Math.Cos(x * Math.PI / 2);
-                case Ease.OutSine: return (float)Math.Sin(x * Math.PI / 2);
-                case Ease.InOutSine: return -((float)Math.Cos(Math.PI * x) - 1) / 2;
-                case Ease.InQuad: return x * x;
-                case Ease.InOutQuad: return x < 0.5f ? 2 * x * x : 1 - (-2 * x + 2) * (-2 * x + 2) / 2;
-                case Ease.InExpo: return x == 0 ? 0 : (float)Math.Pow(2, 10 * x - 10);
-                case Ease.OutExpo: return x == 1 ? 1 : 1 - (float)Math.Pow(2, -10 * x);
-                case Ease.InOutExpo: return x < 0.5f ? (float)Math.Pow(2, 20 * x - 10) / 2 : (2 - (float)Math.Pow(2, -20 * x + 10)) / 2;
-                default: return 1 - (1 - x) * (1 - x);
-            }
+            return ease == Ease.Linear ? x : 1 - (1 - x) * (1 - x);
         }
     }
 

@@ -88,19 +88,12 @@ namespace GoogleMobileAds.Api
         public void Destroy() => loaded = false;
     }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
-
     public class RewardBasedVideoAd
     {
         bool loaded;
         public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
         public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<Reward> OnAdRewarded;
 
         public void LoadAd(AdRequest request, string adUnitId) => MobileAdsService.Load(this, OnAdLoaded, OnAdFailedToLoad, () => loaded = true);
         public bool IsLoaded() => loaded;
@@ -109,7 +102,6 @@ namespace GoogleMobileAds.Api
             if (!loaded) return;
             loaded = false;
             OnAdOpening?.Invoke(this, EventArgs.Empty);
-            OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }

@@ -17,10 +17,9 @@ namespace UnityEngine.Advertisements
         /// <summary>The host's switch, and the placements shown, for the host to read.</summary>
         public static bool Ready = true;
         public static readonly List<string> Shown = new List<string>();
-        public static string GameId { get; private set; }
         public static bool isSupported => true;
         public static bool isInitialized { get; private set; }
-        public static void Initialize(string gameId) { GameId = gameId; isInitialized = true; }
+        public static void Initialize(string gameId) => isInitialized = true;
         public static bool IsReady(string placementId) => isInitialized && Ready;
         public static void Show(string placementId) => Show(placementId, null);
         public static void Show(string placementId, ShowOptions options)

@@ -26,8 +26,5 @@ namespace UnityEngine.UI
 
     public class Button : Behaviour { }
 
-    public class Slider : Behaviour
-    {
-        public float value { get; set; }
-    }
+    public class Slider : Behaviour { }
 }

@@ -167,8 +167,6 @@ namespace UnityEngine
             invokes.Add((b, m, Time.time + delay, rate));
         }
 
-        internal static void CancelInvoke(MonoBehaviour b) => invokes.RemoveAll(i => i.target == b);
-
         static void RunInvokes()
         {
             invokes.RemoveAll(i => i.target.destroyed);
@@ -191,8 +189,6 @@ namespace UnityEngine
             Step(co);
             return co;
         }
-
-        internal static void StopCoroutines(MonoBehaviour owner) => coroutines.RemoveAll(c => c.owner == owner);
 
         static bool Waiting(Coroutine co)
         {

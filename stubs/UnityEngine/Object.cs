@@ -25,12 +25,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => Copy(original, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Copy(original, (position, rotation));
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            T copy = Copy(original, null);
-            GameObjectOf(copy).transform.SetParent(parent, false);
-            return copy;
-        }
 
         static GameObject GameObjectOf(Object o) => o as GameObject ?? (o as Component)?.gameObject;
 
@@ -75,7 +69,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             Host.ScheduleDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -94,7 +87,6 @@ namespace UnityEngine
         internal bool active = true, keepOnLoad, prefab;
         public string tag { get; set; } = "Untagged";
         public bool isStatic { get; set; }
-        public int layer { get; set; }
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
@@ -173,7 +165,7 @@ namespace UnityEngine
         internal GameObject CloneTree(Transform parent, Dictionary<Object, Object> map)
         {
             var copy = transform is RectTransform ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
-            copy.tag = tag; copy.isStatic = isStatic; copy.layer = layer; copy.active = active;
+            copy.tag = tag; copy.isStatic = isStatic; copy.active = active;
             map[this] = copy;
             map[transform] = copy.transform;
             copy.transform.CopyFrom(transform);
@@ -242,10 +234,8 @@ namespace UnityEngine
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             return Host.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
         }
-        public void StopAllCoroutines() => Host.StopCoroutines(this);
         public void Invoke(string methodName, float time) => Host.Invoke(this, methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.Invoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Host.CancelInvoke(this);
         public static void print(object message) => Debug.Log(message);
     }
 

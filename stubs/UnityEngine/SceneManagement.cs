@@ -11,7 +11,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName) => Host.LoadScene(sceneName);
         public static AsyncOperation LoadSceneAsync(string sceneName) => Host.LoadSceneAsync(sceneName);
         public static Scene GetSceneAt(int index) => new Scene { name = Host.loadedScene };
-        public static Scene GetActiveScene() => new Scene { name = Host.loadedScene };
     }
 }
 

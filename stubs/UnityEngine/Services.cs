@@ -105,7 +105,6 @@ namespace UnityEngine
         public static bool IndicatorRunning { get; private set; }
         public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) => IndicatorStyle = style;
         public static void StartActivityIndicator() => IndicatorRunning = true;
-        public static void StopActivityIndicator() => IndicatorRunning = false;
     }
 
     public class AudioClip : Object { }
@@ -115,9 +114,7 @@ namespace UnityEngine
         /// <summary>The clips played, for the host to read.</summary>
         public readonly List<AudioClip> Played = new List<AudioClip>();
         public AudioClip clip { get; set; }
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; Played.Add(clip); }
-        public void Stop() => isPlaying = false;
+        public void Play() => Played.Add(clip);
         public void PlayOneShot(AudioClip c) => Played.Add(c);
     }
 
@@ -138,9 +135,6 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public byte[] Data { get; internal set; } = new byte[0];
-        public int width { get; }
-        public int height { get; }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
     public class Sprite : Object { }
@@ -148,11 +142,8 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-        public Material() { }
-        public Material(Material source) { foreach (var kv in source.offsets) offsets[kv.Key] = kv.Value; }
         public void SetTextureOffset(string name, Vector2 offset) => offsets[name] = offset;
         public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero;
-        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
     }
 
     public class Renderer : Component
@@ -160,7 +151,6 @@ namespace UnityEngine
         Material mat;
         public bool enabled { get; set; } = true;
         public Material material { get => mat ??= new Material(); set => mat = value; }
-        public Material sharedMaterial { get => material; set => material = value; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -168,14 +158,11 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public float drag { get; set; }
-        public bool isKinematic { get; set; }
-        public Vector3 velocity { get; set; }
     }
 
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
     }
 
     public class BoxCollider : Collider
@@ -283,6 +270,4 @@ namespace UnityEngine
     public class SpaceAttribute : Attribute { public SpaceAttribute(float height = 8) { } }
     [AttributeUsage(AttributeTargets.Field)]
     public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute { }
 }

@@ -50,7 +50,7 @@ namespace UnityEngine
         public string error => isDone ? failure : null;
         public byte[] bytes => isDone ? body : null;
         public string text => isDone && body != null ? System.Text.Encoding.UTF8.GetString(body) : "";
-        public Texture2D texture => new Texture2D(0, 0) { Data = bytes ?? new byte[0] };
+        public Texture2D texture => new Texture2D() { Data = bytes ?? new byte[0] };
         public void Dispose() { }
     }
 }

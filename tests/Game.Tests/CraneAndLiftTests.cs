@@ -101,7 +101,7 @@ public class CraneAndLiftTests : GameTest
         Run(0.6f); Near(V(0, 2, 0), t.position); Ok(Stopped()); Run(0.2f); Ok(!Stopped());
         Touch(h, "OnTriggerEnter", marks[0]); Run(1.1f);
         Ok(level == 5 ? !marks[0].activeSelf : marks[0] == null);
-        Near(V(3, 4, 5), t.position); Near(Vector3.right, t.forward);
+        Near(V(3, 4, 5), t.position); Near(Vector3.right, t.rotation * Vector3.forward);
         Ok(t.parent == null && c0.enabled && c1.enabled && marks[1].activeSelf);
         Run(1); Assert.Equal("50%", Find<Text>("ProgressCount").text);
         h.SecondTaskAbjects(); Ok(Ai.txtStory.text == "Place modules now" && h.secondPlacingObjects.activeSelf);

@@ -212,7 +212,7 @@ public class MechanicsTests : GameTest
         Assert.Equal(2, up.localPosition.y, 3);
         Assert.Equal(152, r.transform.eulerAngles.y, 2);
         Assert.Equal(284, w.transform.eulerAngles.x, 2);
-        Assert.Equal(0.38f, m.GetComponent<Renderer>().material.mainTextureOffset.x, 3);
+        Assert.Equal(0.38f, m.GetComponent<Renderer>().material.GetTextureOffset("_MainTex").x, 3);
         Assert.InRange(rv.transform.eulerAngles.y, 1, 25);
         Host.Frame();
         Assert.Equal(0, up.localPosition.y, 3);
