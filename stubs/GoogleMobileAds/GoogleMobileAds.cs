@@ -53,7 +53,6 @@ namespace GoogleMobileAds.Api
 
     public class BannerView
     {
-        public string AdUnitId { get; }
         public AdSize Size { get; }
         public AdPosition Position { get; }
         public bool IsLoaded { get; private set; }
@@ -61,22 +60,21 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
-        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { AdUnitId = adUnitId; Size = adSize; Position = position; }
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { Size = adSize; Position = position; }
         public void LoadAd(AdRequest request) => MobileAdsService.Load(this, OnAdLoaded, OnAdFailedToLoad, () => { IsLoaded = true; IsShowing = true; });
         public void Show() => IsShowing = IsLoaded;
         public void Hide() => IsShowing = false;
         public void Destroy() { IsLoaded = IsShowing = false; }
     }
 
-    public class InterstitialAd
+    /// <summary>A full-screen ad: once loaded, a show opens and closes it again.</summary>
+    public class FullScreenAd
     {
-        bool loaded;
-        public string AdUnitId { get; }
+        protected bool loaded;
         public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
-        public InterstitialAd(string adUnitId) { AdUnitId = adUnitId; }
-        public void LoadAd(AdRequest request) => MobileAdsService.Load(this, OnAdLoaded, OnAdFailedToLoad, () => loaded = true);
+        protected void Load() => MobileAdsService.Load(this, OnAdLoaded, OnAdFailedToLoad, () => loaded = true);
         public bool IsLoaded() => loaded;
         public void Show()
         {
@@ -85,25 +83,19 @@ namespace GoogleMobileAds.Api
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
+    }
+
+    public class InterstitialAd : FullScreenAd
+    {
+        public InterstitialAd(string adUnitId) { }
+        public void LoadAd(AdRequest request) => Load();
         public void Destroy() => loaded = false;
     }
 
-    public class RewardBasedVideoAd
+    public class RewardBasedVideoAd : FullScreenAd
     {
-        bool loaded;
         public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
-        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-
-        public void LoadAd(AdRequest request, string adUnitId) => MobileAdsService.Load(this, OnAdLoaded, OnAdFailedToLoad, () => loaded = true);
-        public bool IsLoaded() => loaded;
-        public void Show()
-        {
-            if (!loaded) return;
-            loaded = false;
-            OnAdOpening?.Invoke(this, EventArgs.Empty);
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
-        }
+        public void LoadAd(AdRequest request, string adUnitId) => Load();
     }
 
     public class NativeAppInstallAd
@@ -141,12 +133,11 @@ namespace GoogleMobileAds.Api
     /// <summary>Loads native app-install and content ads for one ad unit.</summary>
     public class AdLoader
     {
-        public string AdUnitId { get; }
         public event EventHandler<NativeAppInstallAdEventArgs> OnAppInstallAdLoaded;
         public event EventHandler<NativeContentAdEventArgs> OnContentAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
-        public AdLoader(string adUnitId) { AdUnitId = adUnitId; }
+        public AdLoader(string adUnitId) { }
 
         public void LoadAd(AdRequest request)
         {
