@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.SceneManagement: loads the scenes the host registered (see Host.cs).
+// Stand-in for UnityEngine.SceneManagement: loads the scenes the host registered (see Host.cs);
+// and for the UnityEngine.Events namespace, which the scripts only name.
 namespace UnityEngine.SceneManagement
 {
     public struct Scene

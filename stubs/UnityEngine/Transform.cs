@@ -48,7 +48,7 @@ namespace UnityEngine
         public Transform root => parentT == null ? this : parentT.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
+        public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
 
         public Vector3 localPosition { get => localPos; set => localPos = value; }
         public Quaternion localRotation { get => localRot; set => localRot = value; }
@@ -89,10 +89,5 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
-    }
-
-    static class TransformListExtensions
-    {
-        public static List<Transform> ToList(this List<Transform> l) => new List<Transform>(l);
     }
 }
