@@ -20,12 +20,8 @@ namespace UnityStandardAssets.Cameras
 
 public class PauseMenu : MonoBehaviour
 {
-    public bool MenuOn { get; private set; }
-
     public void MenuOff()
     {
-        MenuOn = false;
         Time.timeScale = 1;
-        AudioListener.volume = 1;
     }
 }

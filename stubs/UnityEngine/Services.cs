@@ -15,7 +15,6 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup => unscaledTime;
-        public static float fixedDeltaTime => Host.FixedStep;
         public static float timeScale { get; set; } = 1;
         internal static void Advance(float real)
         {
@@ -91,7 +90,6 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out int v) ? v : defaultValue;
         public static void SetInt(string key, int value) => Values[key] = value;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void Save() => File.WriteAllLines(FilePath, Values.Select(kv => kv.Key + "=" + kv.Value));
         /// <summary>Host's part: forgets what is held in memory, as a restart of the program does.</summary>
         public static void Reload() => values = null;
@@ -121,7 +119,6 @@ namespace UnityEngine
     public static class AudioListener
     {
         public static bool pause { get; set; }
-        public static float volume { get; set; } = 1;
     }
 
     public class Animation : Behaviour

@@ -7,19 +7,13 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : IDisposable
+    public class WWW
     {
         readonly Task<byte[]> request;
         byte[] body;
         string failure;
 
-        public WWW(string url)
-        {
-            this.url = url;
-            request = Get(url);
-        }
-
-        public string url { get; }
+        public WWW(string url) => request = Get(url);
 
         static async Task<byte[]> Get(string url)
         {
@@ -48,9 +42,7 @@ namespace UnityEngine
 
         public float progress => isDone ? 1 : 0;
         public string error => isDone ? failure : null;
-        public byte[] bytes => isDone ? body : null;
         public string text => isDone && body != null ? System.Text.Encoding.UTF8.GetString(body) : "";
-        public Texture2D texture => new Texture2D() { Data = bytes ?? new byte[0] };
-        public void Dispose() { }
+        public Texture2D texture => new Texture2D() { Data = isDone && body != null ? body : new byte[0] };
     }
 }
