@@ -1,9 +1,12 @@
-// Stand-in for the Google Mobile Ads service (GoogleMobileAds.Api): no ad server is reached. A
-// request fills at once with a blank ad unless the host has switched Fill off; a shown interstitial
-// or rewarded video opens and closes again, raising its events; native ads carry what the host
-// gives them (blank by default).
+// Stand-in for the Google Mobile Ads service (GoogleMobileAds.Api): no ad server is reached. As the
+// service does, it answers on later frames of the frame loop, never inside the call: a request
+// fills on the next frame with a blank ad, or fails there if the host has switched Fill off; a shown
+// interstitial or rewarded video opens on the next frame and closes 2 s of unscaled time after
+// (a pause sets the time scale to 0), and is no longer loaded from the Show on; native ads carry
+// what the host gives them (blank by default).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
@@ -44,10 +47,30 @@ namespace GoogleMobileAds.Api
         public static NativeAppInstallAd NextAppInstallAd = new NativeAppInstallAd();
         public static NativeContentAd NextContentAd;
 
-        internal static void Load(object sender, EventHandler<EventArgs> loaded, EventHandler<AdFailedToLoadEventArgs> failed, Action filled)
+        static readonly List<(float asked, float due, Action answer)> answers = new List<(float, float, Action)>();
+
+        static MobileAdsService()
         {
-            if (Fill) { filled(); loaded?.Invoke(sender, EventArgs.Empty); }
-            else failed?.Invoke(sender, new AdFailedToLoadEventArgs { Message = "No fill" });
+            Host.OnFrame += Answer;
+            Host.OnReset += answers.Clear;
+        }
+
+        /// <summary>Gives the answer on a later frame, once that many seconds of unscaled time have passed.</summary>
+        internal static void Later(Action answer, float seconds = 0) => answers.Add((Time.unscaledTime, Time.unscaledTime + seconds, answer));
+
+        static void Answer()
+        {
+            foreach (var a in answers.Where(a => Time.unscaledTime > a.asked + 1e-6f && Time.unscaledTime + 1e-4f >= a.due).ToList())
+            {
+                answers.Remove(a);
+                Host.Call(a.answer);
+            }
+        }
+
+        internal static void Load(Action loaded, Action<AdFailedToLoadEventArgs> failed)
+        {
+            bool fill = Fill;
+            Later(() => { if (fill) loaded(); else failed(new AdFailedToLoadEventArgs { Message = "No fill" }); });
         }
     }
 
@@ -60,28 +83,43 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
+        bool hidden;
+
         public BannerView(string adUnitId, AdSize adSize, AdPosition position) { Size = adSize; Position = position; }
-        public void LoadAd(AdRequest request) => MobileAdsService.Load(this, OnAdLoaded, OnAdFailedToLoad, () => { IsLoaded = true; IsShowing = true; });
-        public void Show() => IsShowing = IsLoaded;
-        public void Hide() => IsShowing = false;
+        /// <summary>Once loaded, the banner shows unless hidden since.</summary>
+        public void LoadAd(AdRequest request) => MobileAdsService.Load(() =>
+        {
+            IsLoaded = true;
+            IsShowing = !hidden;
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+        }, e => OnAdFailedToLoad?.Invoke(this, e));
+        public void Show() { hidden = false; IsShowing = IsLoaded; }
+        public void Hide() { hidden = true; IsShowing = false; }
         public void Destroy() { IsLoaded = IsShowing = false; }
     }
 
-    /// <summary>A full-screen ad: once loaded, a show opens and closes it again.</summary>
+    /// <summary>A full-screen ad: once loaded, a show opens it on the next frame and closes it 2 s later.</summary>
     public class FullScreenAd
     {
         protected bool loaded;
         public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
-        protected void Load() => MobileAdsService.Load(this, OnAdLoaded, OnAdFailedToLoad, () => loaded = true);
+        protected void Load() => MobileAdsService.Load(() =>
+        {
+            loaded = true;
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+        }, e => OnAdFailedToLoad?.Invoke(this, e));
         public bool IsLoaded() => loaded;
         public void Show()
         {
             if (!loaded) return;
             loaded = false;
-            OnAdOpening?.Invoke(this, EventArgs.Empty);
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
+            MobileAdsService.Later(() =>
+            {
+                OnAdOpening?.Invoke(this, EventArgs.Empty);
+                MobileAdsService.Later(() => OnAdClosed?.Invoke(this, EventArgs.Empty), 2);
+            });
         }
     }
 
@@ -141,12 +179,17 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            if (MobileAdsService.Fill && MobileAdsService.NextAppInstallAd != null)
-                OnAppInstallAdLoaded?.Invoke(this, new NativeAppInstallAdEventArgs { nativeAppInstallAd = MobileAdsService.NextAppInstallAd });
-            else if (MobileAdsService.Fill && MobileAdsService.NextContentAd != null)
-                OnContentAdLoaded?.Invoke(this, new NativeContentAdEventArgs { nativeContentAd = MobileAdsService.NextContentAd });
-            else
-                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+            NativeAppInstallAd appInstallAd = MobileAdsService.NextAppInstallAd;
+            NativeContentAd contentAd = MobileAdsService.NextContentAd;
+            MobileAdsService.Load(() =>
+            {
+                if (appInstallAd != null)
+                    OnAppInstallAdLoaded?.Invoke(this, new NativeAppInstallAdEventArgs { nativeAppInstallAd = appInstallAd });
+                else if (contentAd != null)
+                    OnContentAdLoaded?.Invoke(this, new NativeContentAdEventArgs { nativeContentAd = contentAd });
+                else
+                    OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+            }, e => OnAdFailedToLoad?.Invoke(this, e));
         }
     }
 }

@@ -47,6 +47,7 @@ public class AdsSdkTests : GameTest, IDisposable
             sdk.adMob.InterstitialLoaded += () => loads++;
             found = ZalrefenSdk.Instance;
         });
+        Host.Frame();
         Assert.Same(sdk, found);
         Assert.Equal("https://play.google.com/store/apps/details?id=" + Scenes.Identifier, sdk.RateUsURL());
         Assert.Equal(sdk.gpMoreFunURL, sdk.MoreFunURL());
@@ -91,6 +92,7 @@ public class AdsSdkTests : GameTest, IDisposable
         Advertisement.Ready = ready;
         var sdk = Sdk(Seq(false, f1, f2, net));
         sdk.ShowSequence(0);
+        Host.Run(2.1f);
         Assert.Equal(shown, sdk.DoneWithAds == InterstitalState.Closed ? "admob" : string.Join(",", Advertisement.Shown));
     }
 
@@ -103,6 +105,7 @@ public class AdsSdkTests : GameTest, IDisposable
         sdk.HideBanner();
         Assert.Null(sdk.adMob.bannerView);
         sdk.initializeAdmobBanner();
+        Host.Frame();
         sdk.HideBanner();
         Assert.False(sdk.adMob.bannerView.IsShowing);
         sdk.ShowBanner();
@@ -114,14 +117,24 @@ public class AdsSdkTests : GameTest, IDisposable
     public void J33_DoneWithAdsFollowsTheInterstitial()
     {
         var sdk = Sdk();
+        Assert.Equal(InterstitalState.Loaded, sdk.DoneWithAds);
+        Assert.Contains("Sdk Interstitial Loaded", Debug.Lines);
         sdk.ShowSequence(0);
+        Assert.False(sdk.adMob.ShowInterstitial());
+        Host.Frame();
+        Assert.Equal(InterstitalState.Shown, sdk.DoneWithAds);
+        Time.timeScale = 0;
+        Host.Run(1.9f);
+        Assert.Equal(InterstitalState.Shown, sdk.DoneWithAds);
+        Host.Run(0.2f);
         Assert.Equal(InterstitalState.Closed, sdk.DoneWithAds);
         Assert.Equal(new[] { "Interstial is showing sdk", "Interstial is closed sdk" }, Debug.Lines.Where(l => l.StartsWith("Interstial is")));
+        Time.timeScale = 1;
         Host.Run(5);
         Assert.Equal(InterstitalState.Loaded, sdk.DoneWithAds);
         MobileAdsService.Fill = false;
         sdk.ShowSequence(0);
-        Host.Run(5);
+        Host.Run(5.1f);
         Assert.Equal(InterstitalState.NotLoaded, sdk.DoneWithAds);
     }
 
@@ -130,6 +143,7 @@ public class AdsSdkTests : GameTest, IDisposable
     {
         MobileAdsService.NextAppInstallAd = new NativeAppInstallAd { Headline = "Dig", Price = "1", Store = "Play" };
         var sdk = Sdk();
+        Host.Frame();
         Assert.True(sdk.NativeAppInstallAdReady);
         var a = sdk.appInstallAdStorage;
         Assert.Equal(("Dig", "1", "Play"), (a.AppInstallHeadLineText, a.AppInstallPrice, a.AppInstallStore));

@@ -233,8 +233,7 @@ public class MenuAndLevelFlowTests : GameTest
     public void J09_PleaseWaitFadesAtStartOrOnceTheAdCloses(bool adLoaded)
     {
         Host.Build(() => Scenes.Sdk());
-        Sdk.adSequences[1].IsFirst = adLoaded;
-        if (adLoaded) Sdk.DoneWithAds = InterstitalState.Loaded;
+        if (adLoaded) Host.Frame();
         var gm = Play();
         var wait = gm.pnPleaseWait.GetComponent<Image>();
         Host.Run(0.5f);
@@ -242,13 +241,11 @@ public class MenuAndLevelFlowTests : GameTest
         Host.Run(0.6f);
         Assert.Equal(adLoaded, wait.gameObject.activeSelf);
         if (!adLoaded) return;
-        Host.Run(3);
-        Assert.True(wait.gameObject.activeSelf);
-        Assert.Equal(InterstitalState.Loaded, Sdk.DoneWithAds);
-        Sdk.ShowSequence(2);
-        Host.Run(0.5f);
+        Assert.Equal(InterstitalState.Shown, Sdk.DoneWithAds);
+        Host.Run(1.4f);
+        Assert.Equal(InterstitalState.Closed, Sdk.DoneWithAds);
         Assert.Equal(0.5f, wait.color.a, 1);
-        Host.Run(2);
+        Host.Run(0.6f);
         Assert.False(wait.gameObject.activeSelf);
         Assert.Single(Debug.Lines, l => l.StartsWith("time: "));
     }
