@@ -13,16 +13,14 @@ namespace GoogleMobileAds.Api
 {
     public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center }
 
+    /// <summary>A banner's size: only which one is asked for matters here.</summary>
     public class AdSize
     {
-        public int Width { get; }
-        public int Height { get; }
-        public AdSize(int width, int height) { Width = width; Height = height; }
-        public static readonly AdSize Banner = new AdSize(320, 50);
-        public static readonly AdSize MediumRectangle = new AdSize(300, 250);
-        public static readonly AdSize IABBanner = new AdSize(468, 60);
-        public static readonly AdSize Leaderboard = new AdSize(728, 90);
-        public static readonly AdSize SmartBanner = new AdSize(-1, -2);
+        public static readonly AdSize Banner = new AdSize();
+        public static readonly AdSize MediumRectangle = new AdSize();
+        public static readonly AdSize IABBanner = new AdSize();
+        public static readonly AdSize Leaderboard = new AdSize();
+        public static readonly AdSize SmartBanner = new AdSize();
     }
 
     public class AdRequest
