@@ -20,11 +20,15 @@ public class AnimatObjects : MonoBehaviour
     float xValue = 1, zValue = 1, yValue = 1;
     public float animateValue = 0.8f, moveValue = 0.44f; 
     /// <summary>
-    /// Start kicks off the looping tweens before it reads the scale and the renderer, so the first
-    /// blink step targets the initial 1,1,1 and reads blinkObject before it is assigned.
+    /// Start reads the scale and the renderer before it kicks off the looping tweens.
     /// </summary>
     void Start()
     {
+        xValue = gameObject.transform.localScale.x;
+        zValue = gameObject.transform.localScale.z;
+        yValue = gameObject.transform.localScale.y;
+
+        blinkObject = gameObject.GetComponent<MeshRenderer>();
         if (blinking)
         {
             BlinkingObject();
@@ -37,11 +41,6 @@ public class AnimatObjects : MonoBehaviour
         {
             AnimateUpDown();
         }
-        xValue = gameObject.transform.localScale.x;
-        zValue = gameObject.transform.localScale.z;
-        yValue = gameObject.transform.localScale.y;
-
-        blinkObject = gameObject.GetComponent<MeshRenderer>();
     }
 
     public void BlinkingObject()

@@ -127,7 +127,9 @@ public class Buildozer : MonoBehaviour
 
     public void UnloadFront()
     {
-        if (load)
+        // isStart is cleared when a dump starts, so a second UnloadFront during the dump does
+        // nothing.
+        if (load && isStart)
         {
             // The count drops as soon as the dump starts, so the threshold checks in the callback
             // see the new value.

@@ -130,6 +130,12 @@ public class CrossPromo : MonoBehaviour
 		www = new WWW(thumbURL);
 		txtTitle.text = promoText.ToString();
 		yield return www;
+		if (www.progress == 1f)
+		{
+			imgPromo512.texture = www.texture;
+			GetComponent<CanvasGroup>().alpha = 1f;
+			thisCanv.enabled = true;
+		}
 	}
 
 	public void requestZalrefenAds()

@@ -110,6 +110,7 @@ public class GameManager : MonoBehaviour {
         // Pausing is ignored once the level is complete.
         if (isCompleted)
             return;
+        Time.timeScale = 0;
         pnGamePlay.SetActive(false);
         pnPause.SetActive(true);
 		ZalrefenSdk.Instance.ShowBanner ();

@@ -77,17 +77,17 @@ public class Hook : MonoBehaviour
                 // count indexes the next part and marker. After the first placement it is 1, which
                 // unlocks objects5[1] and positions5[1] on level 5.
                 count++;
-                if (Preferences.Instance.Level == 5)
+                if (Preferences.Instance.Level == 5 && count < objects5.Length)
                 {
                     objects5[count].GetComponent<BoxCollider>().enabled = true;
                     positions5[count].gameObject.SetActive(true);
                 }
-                if(Preferences.Instance.Level == 7)
+                if(Preferences.Instance.Level == 7 && count < objects7.Length)
                 {
                     objects7[count].GetComponent<BoxCollider>().enabled = true;
                     positions7[count].gameObject.SetActive(true);
                 }
-                if (Preferences.Instance.Level == 9)
+                if (Preferences.Instance.Level == 9 && count < objects9.Length)
                 {
                     objects9[count].GetComponent<BoxCollider>().enabled = true;
                     positions9[count].gameObject.SetActive(true);

@@ -92,7 +92,7 @@ public class LevelSelection : MonoBehaviour {
     public void BtnNext()
     {
         NextPre();
-        iTween.MoveBy(levelPart, iTween.Hash("x", -segment, "linear", "easeInOutExpo", "time", 2f));
+        iTween.MoveBy(levelPart, iTween.Hash("x", -segment, "easetype", "easeInOutExpo", "time", 2f));
         // count is the page number, from 1 to 5.
         count += 1;
         next.enabled = false;
@@ -104,7 +104,7 @@ public class LevelSelection : MonoBehaviour {
     public void BtnPrevious()
     {
         NextPre();
-        iTween.MoveBy(levelPart, iTween.Hash("x", segment, "linear", "easeInOutExpo", "time", 1.8f));
+        iTween.MoveBy(levelPart, iTween.Hash("x", segment, "easetype", "easeInOutExpo", "time", 1.8f));
         count -= 1;
         previous.enabled = false;
         // On page 1 no re-enable runs, so previous stays disabled there.

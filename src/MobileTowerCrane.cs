@@ -55,7 +55,7 @@ public class MobileTowerCrane : MonoBehaviour
 
 			// Keeps only the yaw part of the rope rotation, so the rope hangs instead of tilting
 			// with the boom.
-			rope.transform.rotation = new Quaternion (0, rope.transform.rotation.y, 0, 0);
+			rope.transform.rotation = Quaternion.Euler (0, rope.transform.rotation.eulerAngles.y, 0);
 			// Basic Mobile Crane Controll
 			if (StateBody == 1 || StateBody == -1 || StateLBow == 1 || StateLBow == -1 || StateExtexShrink == 1 || StateExtexShrink == -1 || DownUpStat == 1 || DownUpStat == -1) {
 				audioSource.enabled = true;

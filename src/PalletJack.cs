@@ -120,7 +120,7 @@ public class PalletJack : MonoBehaviour {
 				myObject = null;
 			}
 
-		} else if (other.gameObject.name == "Position") {
+		} else if (other.gameObject.name == "Position" && myObject != null) {
 			gameObject.GetComponent<Rigidbody> ().drag = 200;
 			if(Preferences.Instance.Level == 8){
 				myObject.transform.parent = hideObjects.transform;

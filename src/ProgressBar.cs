@@ -19,6 +19,7 @@ public class ProgressBar : MonoBehaviour {
     public int totalObjects;
     private float percentage;
     private int currCount;
+    private bool isComplete;
 	// Use this for initialization
 	void Start () {
         progressBar.SetActive(true);
@@ -42,9 +43,10 @@ public class ProgressBar : MonoBehaviour {
         fillImage.DOFillAmount(percentage / 100, 2).OnUpdate(() =>
         {
             progressCount.text = ((int)(fillImage.fillAmount * 100)) + "%";
-            // This is checked on every tween update, not once at the end of the tween.
-            if (percentage >= completeValue)
+            // This is checked on every tween update; isComplete lets the level end only once.
+            if (percentage >= completeValue && !isComplete)
             {
+                isComplete = true;
                 if (Preferences.Instance.Level == 10)
                 {
                     zalrefenCredits.SetActive(true);

@@ -26,7 +26,7 @@ public class PumpFiller : MonoBehaviour
     {
         // Level 6 starts with the controls hidden. Level 9 reveals them 10 seconds in, through
         // Blinking and then ForLevel9.
-        if (Preferences.Instance.Level == 6)
+        if (Preferences.Instance.Level == 6 || Preferences.Instance.Level == 9)
         {
             controlsParent.SetActive(false);
         }

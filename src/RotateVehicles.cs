@@ -32,7 +32,7 @@ public class RotateVehicles : MonoBehaviour
         {
             count = 0;
         }
-        for (int i = 1; i < vehicles.Length; i++)
+        for (int i = 0; i < vehicles.Length; i++)
         {
             if (count == i)
             {

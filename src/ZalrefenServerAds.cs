@@ -126,13 +126,13 @@ public class ZalrefenServerAds : MonoBehaviour {
 						adsEnabling = false;
 						return;
 					}
-					adsEnabling = false;
+					adsEnabling = true;
 					return;
 				} 
 				else {
 					Debug.Log ("finding next game id");
 					Debug.Log ("game not found so enablind default ads true");
-					adsEnabling = false;
+					adsEnabling = true;
 				}
 			}
 	        

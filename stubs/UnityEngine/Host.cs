@@ -190,6 +190,11 @@ namespace UnityEngine
             return co;
         }
 
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            foreach (Coroutine co in coroutines.Where(c => c.owner == owner).ToList()) { co.done = true; coroutines.Remove(co); }
+        }
+
         static bool Waiting(Coroutine co)
         {
             switch (co.waitFor)

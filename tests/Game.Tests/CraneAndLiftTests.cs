@@ -41,8 +41,8 @@ public class CraneAndLiftTests : GameTest
     {
         Level(level); var p = Add<PumpFiller>();
         p.controls.SetActive(false); p.fillingParticles.SetActive(false); Run(0.02f);
-        Assert.Equal(level == 9, p.controlsParent.activeSelf);
-        if (level == 9) { Run(10.1f); Ok(Gm.fadScreen.activeSelf); Run(1.5f); Ok(Cam == p.part2.transform); }
+        Ok(!p.controlsParent.activeSelf);
+        if (level == 9) { Run(10.1f); Ok(Gm.fadScreen.activeSelf); Run(1.5f); Ok(Cam == p.part2.transform && p.controlsParent.activeSelf); }
         p.DownPointerRight(); Run(1); p.UpPointerRight(); In(E(p.basePart).y, 349.9f, 350.1f);
         p.DownPointerLeft(); Run(2); p.UpPointerLeft(); Run(1); In(E(p.basePart).y, 9.9f, 10.1f);
         var button = new GameObject(); p.StartFilling(button); Run(5);
@@ -66,6 +66,7 @@ public class CraneAndLiftTests : GameTest
         Run(2.1f); Ok(car.canControl); In(P(j.lifter).y, 0.5f, 0.52f);
         j.Unload(); Run(1.4f); In(P(j.lifter).y, -0.75f, -0.73f);
         Ok(load.transform.parent == null && load.tag == "Untagged");
+        Touch(j, "OnTriggerEnter", j.positions[0]); Ok(j.GetComponent<Rigidbody>().drag == 0.5f);
         for (int i = 0; i < 6; i++)
         {
             Touch(j, "OnCollisionEnter", load = Obj("Load", tag: "PickAble"));
@@ -104,6 +105,8 @@ public class CraneAndLiftTests : GameTest
         Near(V(3, 4, 5), t.position); Near(Vector3.right, t.rotation * Vector3.forward);
         Ok(t.parent == null && c0.enabled && c1.enabled && marks[1].activeSelf);
         Run(1); Assert.Equal("50%", Find<Text>("ProgressCount").text);
+        parts[1].tag = "PickAble"; Touch(h, "OnTriggerEnter", parts[1]); Run(0.8f); Touch(h, "OnTriggerEnter", marks[1]); Run(1.1f);
+        Ok(parts[1].transform.parent == null); Assert.DoesNotContain(Debug.Lines, l => l.StartsWith("Exception"));
         h.SecondTaskAbjects(); Ok(Ai.txtStory.text == "Place modules now" && h.secondPlacingObjects.activeSelf);
     }
 
@@ -130,7 +133,8 @@ public class CraneAndLiftTests : GameTest
         Level(level); var m = Add<MobileTowerCrane>();
         m.minBody = -20; m.maxBody = 20; m.minLBow = -10; m.maxLBow = 10;
         m.extendPart1.transform.localEulerAngles = m.extendPart2.transform.localEulerAngles = V(0, -90, 0);
-        m.followPoint.position = V(1, 2, 3); Run(0.02f);
+        m.followPoint.position = V(1, 2, 3); m.rope.transform.rotation = Quaternion.Euler(20, 30, 0); Run(0.02f);
+        Near(Quaternion.Euler(0, 30, 0) * Vector3.forward, m.rope.transform.rotation * Vector3.forward);
         Ok(m.operatingControls.activeSelf == (level != 5)); Near(V(1, 2, 3), m.hook.transform.position);
         m.StateBody = m.StateLBow = 1; m.StateExtexShrink = m.DownUpStat = -1; Run(3);
         Ok(m.audioSource.enabled); In(E(m.body).y, 20, 20.5f); In(E(m.lBow).z, 10, 10.4f);

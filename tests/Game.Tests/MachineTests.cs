@@ -54,7 +54,7 @@ public class MachineTests : GameTest
         Host.Run(1.1f); Assert.False(pile[0] || rcc.canControl);
         Host.Run(1.1f); Assert.True(rcc.canControl);
         b.LoadFront(pile[1]);
-        b.UnloadFront();
+        b.UnloadFront(); b.UnloadFront();
         Host.Run(5); Assert.Equal((piles - 1, true), (b.totalObjects, (bool)pile[1]));
         Assert.Equal(level == 1, !b.container1.activeSelf && b.container2.activeSelf && sand.upComingValue == 0.9f && rcc.canControl);
         Assert.Equal(level == 1 ? 0 : 0.5f, b.upcomingSand.transform.position.y, 3);

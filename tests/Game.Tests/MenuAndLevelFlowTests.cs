@@ -188,7 +188,7 @@ public class MenuAndLevelFlowTests : GameTest
         Assert.False(gm.pnGamePlay.activeSelf);
         Assert.True(Banner);
         Assert.Equal(1, seq.Count);
-        Time.timeScale = 0;
+        Assert.Equal(0, Time.timeScale);
         Press(gm, "btn_resume");
         Assert.Equal(1, Time.timeScale);
         Assert.False(gm.pnPause.activeSelf);

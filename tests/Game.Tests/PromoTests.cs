@@ -56,17 +56,21 @@ public class PromoTests : GameTest
 
     static CanvasGroup Group(Component c) => c.GetComponent<CanvasGroup>() ?? c.gameObject.AddComponent<CanvasGroup>();
 
-    [Fact]
-    public void J37_ServerAdsTakeTheCountAndTurnAdsOffAtThePickedGame()
+    [Theory]
+    [InlineData(2, "true", true)]
+    [InlineData(1, "true", true)]
+    [InlineData(1, "false", false)]
+    public void J37_ServerAdsTakeTheCountAndFollowThePickedGame(int count, string enabled, bool ads)
     {
         ZalrefenServerAds.pickGame = 0;
-        using var s = new Server(new() { [Ads] = Xml(2, Other, Other, Own) });
-        var ads = Make<ZalrefenServerAds>();
-        ads.adsEnabling = true;
-        Assert.True(Host.RunUntil(() => !ads.adsEnabling));
-        Assert.Equal(2, ZalrefenServerAds.pickGame);
-        Assert.Equal(new[] { "id : 1", "id : 2", "id : 2" }, Debug.Lines.Where(l => l.StartsWith("id : ")));
-        Assert.DoesNotContain("Bundle Identifier matched", Debug.Lines);
+        byte[] xml = count == 2 ? Xml(2, Other, Other, Own) : Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(Xml(1, Own)).Replace(">true<", ">" + enabled + "<"));
+        using var s = new Server(new() { [Ads] = xml });
+        var server = Make<ZalrefenServerAds>();
+        server.adsEnabling = !ads;
+        Assert.True(Host.RunUntil(() => server.adsEnabling == ads));
+        Assert.Equal(count, ZalrefenServerAds.pickGame);
+        Assert.Equal(count == 2 ? new[] { "id : 1", "id : 2", "id : 2" } : new[] { "id : 1" }, Debug.Lines.Where(l => l.StartsWith("id : ")));
+        Assert.Equal(count == 1, Debug.Lines.Contains("Bundle Identifier matched"));
     }
 
     [Theory]
@@ -87,7 +91,8 @@ public class PromoTests : GameTest
         Assert.Equal(0f, group.alpha);
         Assert.True(Host.RunUntil(() => CrossPromo.pickGame != pick));
         Assert.Equal(title, promo.txtTitle.text);
-        Assert.Equal(thumb, Host.RunUntil(() => s.Got.Contains("http://cdn.example/1.png"), thumb ? 10 : 0.5f));
+        Assert.Equal(thumb, Host.RunUntil(() => canvas.enabled && group.alpha == 1, thumb ? 10 : 0.5f));
+        Assert.Equal(thumb ? Png : null, (promo.imgPromo512.texture as Texture2D)?.Data);
         var test = Make<TestPromo>();
         test.btnZalrefenRequestAds();
         foreach (Action hide in new Action[] { test.btnZalrefenShowAds, promo.closePromoGame })
