@@ -95,8 +95,8 @@ public class GameManager : MonoBehaviour {
     {
         pnPleaseWait.SetActive(true);
         // The half-second wait keeps the please-wait panel visible before the menu scene replaces
-        // this one.
-        yield return new WaitForSeconds(0.5f);
+        // this one. It is counted in real time, so it also ends while the game is paused.
+        yield return new WaitForSecondsRealtime(0.5f);
         SceneManager.LoadScene("MainMenu");
     }
 

@@ -266,6 +266,13 @@ namespace UnityEngine
         public void Reset() { }
     }
 
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        readonly float until;
+        public WaitForSecondsRealtime(float time) { until = Time.unscaledTime + time; }
+        public override bool keepWaiting => Time.unscaledTime < until;
+    }
+
     public class AsyncOperation : YieldInstruction
     {
         public bool allowSceneActivation { get; set; } = true;

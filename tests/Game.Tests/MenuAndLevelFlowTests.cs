@@ -218,6 +218,7 @@ public class MenuAndLevelFlowTests : GameTest
     {
         var gm = Play(level, level);
         Host.Run(1.1f);
+        if (button != "btn_Next") Press(gm, "btn_pause");
         Press(gm, button);
         Host.Run(0.4f);
         Assert.Equal(after, Preferences.Instance.Level);
