@@ -11,7 +11,7 @@ public class AutomaticDoor : MonoBehaviour
         door = gameObject.transform.GetChild(0).transform.gameObject;
     }
 
-    public void OpenDo0r()
+    public void OpenDoor()
     {
         // This slides the door 5.6 local units along X over 7 seconds; CloseDoor returns it to 0
         // at the same speed.

@@ -76,7 +76,7 @@ public class Buildozer : MonoBehaviour
         }
         if (other.gameObject.name == "Door")
         {
-            other.gameObject.GetComponent<AutomaticDoor>().OpenDo0r();
+            other.gameObject.GetComponent<AutomaticDoor>().OpenDoor();
         }
     }
 

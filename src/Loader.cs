@@ -143,7 +143,7 @@ public class Loader : MonoBehaviour
         else if (other.gameObject.name == "Door")
         {
             // Door triggers are matched by object name and must carry an AutomaticDoor component.
-            other.gameObject.GetComponent<AutomaticDoor>().OpenDo0r();
+            other.gameObject.GetComponent<AutomaticDoor>().OpenDoor();
         }
         else if (other.gameObject.name == "Over")
         {

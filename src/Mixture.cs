@@ -148,7 +148,7 @@ public class Mixture : MonoBehaviour {
 				StartCoroutine (SwitchToPump ());
 			}
 		} else if (other.gameObject.name == "Door") {
-			other.gameObject.GetComponent<AutomaticDoor> ().OpenDo0r ();	
+			other.gameObject.GetComponent<AutomaticDoor> ().OpenDoor ();	
 		} else if(other.gameObject.name == "Over"){
 			FindObjectOfType<GameManager> ().GameOver ();
 		}

@@ -81,7 +81,7 @@ public class Trailer : MonoBehaviour
 
         else if (other.gameObject.name == "Door")
         {
-            other.gameObject.GetComponent<AutomaticDoor>().OpenDo0r();
+            other.gameObject.GetComponent<AutomaticDoor>().OpenDoor();
         }
         // This check runs independently of the two above. Touching anything named Over ends the
         // game on every level.

@@ -169,7 +169,7 @@ public class MechanicsTests : GameTest
         Transform door = new GameObject("Door").transform;
         door.SetParent(a.transform);
         Host.Frame();
-        a.OpenDo0r();
+        a.OpenDoor();
         Host.Run(6);
         Assert.InRange(door.localPosition.x, -5.59f, -1);
         Host.Run(1.1f);
