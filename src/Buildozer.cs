@@ -113,8 +113,8 @@ public class Buildozer : MonoBehaviour
             gameObject.GetComponent<RCC_CarControllerV3>().canControl = false;
             handMesh.SetActive(true);
             isStart = true;
-            GameObject highFive = Instantiate(loadParticles, other.transform.position, Quaternion.identity);
-            Destroy(highFive, 5);
+            GameObject particles = Instantiate(loadParticles, other.transform.position, Quaternion.identity);
+            Destroy(particles, 5);
             // The picked object is destroyed after 1 second so the scoop animation starts while it
             // is still visible.
             Destroy(other.gameObject, 1);
@@ -139,10 +139,10 @@ public class Buildozer : MonoBehaviour
             hand.transform.DOLocalRotate(new Vector3(handAngleMax, 0, 0), 2).OnComplete(() =>
             {
                 gameObject.GetComponent<RCC_CarControllerV3>().canControl = true;
-                GameObject highFive = Instantiate(unloadParticles, hand.transform.position, hand.transform.rotation);
-                highFive.transform.parent = hand.transform;
-                highFive.transform.localPosition = new Vector3(0, 0, .85f);
-                Destroy(highFive, 5);
+                GameObject particles = Instantiate(unloadParticles, hand.transform.position, hand.transform.rotation);
+                particles.transform.parent = hand.transform;
+                particles.transform.localPosition = new Vector3(0, 0, .85f);
+                Destroy(particles, 5);
                 handMesh.SetActive(false);
                 StartCoroutine(Normal());
                 load = false;

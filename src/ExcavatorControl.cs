@@ -108,9 +108,9 @@ public class ExcavatorControl : MonoBehaviour
     }
     void DropSand()
     {
-        GameObject GJU = Instantiate(sandParticles, hand.transform.position, Quaternion.identity);
-        GJU.transform.parent = hand.transform;
-        Destroy(GJU, 3);
+        GameObject particles = Instantiate(sandParticles, hand.transform.position, Quaternion.identity);
+        particles.transform.parent = hand.transform;
+        Destroy(particles, 3);
         sandInhand.SetActive(false);
         loaderSand.SetActive(true);
         // Each drop adds loadValue to the loader sand's current height; from 1, three drops give
@@ -141,8 +141,8 @@ public class ExcavatorControl : MonoBehaviour
     }
     void PickSand(GameObject other)
     {
-        GameObject GJU = Instantiate(sandParticles, other.transform.position, Quaternion.identity);
-        Destroy(GJU, 3);
+        GameObject particles = Instantiate(sandParticles, other.transform.position, Quaternion.identity);
+        Destroy(particles, 3);
         sandInhand.SetActive(true);
         sandParticles.SetActive(false);
     }
