@@ -34,10 +34,10 @@ public class Credits : MonoBehaviour
 		CGArtistName.text = graphicArtist;
 		QAEngineerName.text = QAEngineer;
 		CTOName.text = CTO;
-		credits = base.gameObject.transform.GetChild(0).gameObject;
+		credits = gameObject.transform.GetChild(0).gameObject;
 		animateText = credits.transform.GetChild(0).gameObject;
-		fadInFadOutScreen = base.gameObject.transform.GetChild(1).gameObject;
-		finalScreen = base.gameObject.transform.GetChild(2).gameObject;
+		fadInFadOutScreen = gameObject.transform.GetChild(1).gameObject;
+		finalScreen = gameObject.transform.GetChild(2).gameObject;
 		Invoke("BlinkingScreen", 0.5f);
 		Invoke("AnimateTextPart", 3f);
 	}

@@ -38,7 +38,7 @@ public class CrossPromo : MonoBehaviour
 
 	private IEnumerator Start()
 	{
-		thisCanv = base.transform.parent.GetComponent<Canvas>();
+		thisCanv = transform.parent.GetComponent<Canvas>();
 		if (!txtTitle)
 		{
 			txtTitle = GameObject.Find("_t8t_title").GetComponent<Text>();
@@ -47,13 +47,11 @@ public class CrossPromo : MonoBehaviour
 		{
 			imgPromo512 = GameObject.Find("_promo512").GetComponent<RawImage>();
 		}
-		Canvas[] array = Object.FindObjectsOfType<Canvas>();
-		Canvas[] array2 = array;
-		foreach (Canvas obj in array2)
+		foreach (Canvas canvas in FindObjectsOfType<Canvas>())
 		{
-			if (thisCanv.sortingOrder <= obj.sortingOrder)
+			if (thisCanv.sortingOrder <= canvas.sortingOrder)
 			{
-				thisCanv.sortingOrder = obj.sortingOrder + 1;
+				thisCanv.sortingOrder = canvas.sortingOrder + 1;
 			}
 		}
 		thisCanv.enabled = false;
@@ -88,8 +86,7 @@ public class CrossPromo : MonoBehaviour
 
 	private void ProcessGamesCount(XmlNodeList nodes)
 	{
-		XmlNodeList xmlNodeList = nodes;
-		foreach (XmlNode item in xmlNodeList)
+		foreach (XmlNode item in nodes)
 		{
 			countAds = System.Convert.ToInt16(item.Attributes.GetNamedItem("id").Value);
 		}
@@ -97,7 +94,7 @@ public class CrossPromo : MonoBehaviour
 
 	private void ProcessGames(XmlNodeList nodes)
 	{
-		if (pickGame < (double)countAds)
+		if (pickGame < countAds)
 		{
 			pickGame += 1.0;
 		}
@@ -105,15 +102,14 @@ public class CrossPromo : MonoBehaviour
 		{
 			pickGame = 1.0;
 		}
-		XmlNodeList xmlNodeList = nodes;
-		foreach (XmlNode item in xmlNodeList)
+		foreach (XmlNode item in nodes)
 		{
-			if (pickGame == (double)System.Convert.ToInt16(item.Attributes.GetNamedItem("id").Value))
+			if (pickGame == System.Convert.ToInt16(item.Attributes.GetNamedItem("id").Value))
 			{
 				promoText = item.SelectSingleNode("promoText").InnerText;
 				thumbURL = item.SelectSingleNode("thumbURL").InnerText;
 				link = item.SelectSingleNode("Link").InnerText;
-				if (link.Contains(Application.identifier.ToString()))
+				if (link.Contains(Application.identifier))
 				{
 					Debug.Log("name matched intersitial");
 					requestZalrefenAds();
@@ -128,7 +124,7 @@ public class CrossPromo : MonoBehaviour
 	{
 		closePromoGame();
 		www = new WWW(thumbURL);
-		txtTitle.text = promoText.ToString();
+		txtTitle.text = promoText;
 		yield return www;
 		if (www.progress == 1f)
 		{

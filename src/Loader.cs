@@ -55,10 +55,10 @@ public class Loader : MonoBehaviour
     {
         // The sand shrinks only in Y over 12 seconds, so it drains flat while the trailer tips in
         // 3; the return trip starts only after the sand is gone.
-        loaderSand.transform.DOScale(new Vector3(1, 0, 1), 12f).OnComplete((TweenCallback) (() =>
+        loaderSand.transform.DOScale(new Vector3(1, 0, 1), 12f).OnComplete(() =>
         {
             StartCoroutine(WaitToEmpty());
-        }));
+        });
 
         sandPile.SetActive(true);
         // Unparented so the pile stays at the drop zone when the loader drives away.
@@ -96,7 +96,7 @@ public class Loader : MonoBehaviour
                     // Clears the drag of 200 set on reaching the destination so the loader can
                     // drive back.
                     gameObject.GetComponent<Rigidbody>().drag = 0;
-                    FindObjectOfType<MissionAI>().txtStory.text = ("Go back and park the Loader");
+                    FindObjectOfType<MissionAI>().txtStory.text = "Go back and park the Loader";
                     FindObjectOfType<MissionAI>().ShowBriefening();
                 }
             }
@@ -165,7 +165,7 @@ public class Loader : MonoBehaviour
 
         mobileCrane.GetComponent<RCC_CarControllerV3>().canControl = true;
 
-        FindObjectOfType<MissionAI>().txtStory.text = ("Pick pillars one by one and place on the highlighted positions");
+        FindObjectOfType<MissionAI>().txtStory.text = "Pick pillars one by one and place on the highlighted positions";
         FindObjectOfType<MissionAI>().ShowBriefening();
         FindObjectOfType<CameraController>().Anchor = mobileCrane.transform;
         activatedObjects.SetActive(true);
@@ -180,7 +180,7 @@ public class Loader : MonoBehaviour
 
         towerCraneControls.SetActive(true);
 
-        FindObjectOfType<MissionAI>().txtStory.text = ("Pick gate part one by one and place on their position");
+        FindObjectOfType<MissionAI>().txtStory.text = "Pick gate part one by one and place on their position";
         FindObjectOfType<MissionAI>().ShowBriefening();
         gameObject.SetActive(false);
     }

@@ -53,7 +53,7 @@ public class MissionAI : MonoBehaviour
         // previous text.
         ShowBriefening();
 
-        txtStory.text = levelStory.ToString();
+        txtStory.text = levelStory;
     }
 
     public void HideBriefening()

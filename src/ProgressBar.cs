@@ -26,7 +26,7 @@ public class ProgressBar : MonoBehaviour {
         totalObjects = FindObjectOfType<MissionAI>().taskToDo;
         currCount = 0;
         percentage = currCount/totalObjects;
-        progressCount.text = (percentage + "%").ToString();
+        progressCount.text = percentage + "%";
         fillImage.fillAmount = percentage / 100;
 	}
 
@@ -37,7 +37,7 @@ public class ProgressBar : MonoBehaviour {
     public void Progress(int completeValue)
     {
         currCount++;
-        percentage =((float)currCount /(float) totalObjects)*100;
+        percentage =((float)currCount / totalObjects)*100;
         progressCount.text = percentage.ToString();
 
         fillImage.DOFillAmount(percentage / 100, 2).OnUpdate(() =>

@@ -58,8 +58,7 @@ public class PromoIcon2 : MonoBehaviour
 
 	private void ProcessGamesCount(XmlNodeList nodes)
 	{
-		XmlNodeList xmlNodeList = nodes;
-		foreach (XmlNode item in xmlNodeList)
+		foreach (XmlNode item in nodes)
 		{
 			countAds = System.Convert.ToInt16(item.Attributes.GetNamedItem("id").Value);
 		}
@@ -67,7 +66,7 @@ public class PromoIcon2 : MonoBehaviour
 
 	private void ProcessGames(XmlNodeList nodes)
 	{
-		if (pickGame < (double)countAds)
+		if (pickGame < countAds)
 		{
 			pickGame += 1.0;
 		}
@@ -75,21 +74,20 @@ public class PromoIcon2 : MonoBehaviour
 		{
 			pickGame = 1.0;
 		}
-		XmlNodeList xmlNodeList = nodes;
-		foreach (XmlNode item in xmlNodeList)
+		foreach (XmlNode item in nodes)
 		{
-			if (pickGame == (double)System.Convert.ToInt16(item.Attributes.GetNamedItem("id").Value))
+			if (pickGame == System.Convert.ToInt16(item.Attributes.GetNamedItem("id").Value))
 			{
 				promoText = item.SelectSingleNode("promoText").InnerText;
 				thumbURL = item.SelectSingleNode("thumbURL").InnerText;
 				link = item.SelectSingleNode("Link").InnerText;
-				if (link.Contains(Application.identifier.ToString()))
+				if (link.Contains(Application.identifier))
 				{
 					Debug.Log("zalrefen icon name matched");
 					StartCoroutine(Start());
 					return;
 				}
-				Debug.Log("starting thumb setting : " + thumbURL.ToString());
+				Debug.Log("starting thumb setting : " + thumbURL);
 				StartCoroutine("setThumb");
 			}
 		}

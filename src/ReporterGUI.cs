@@ -5,7 +5,7 @@ public class ReporterGUI : MonoBehaviour
 
 	private void Awake()
 	{
-		reporter = base.gameObject.GetComponent<Reporter>();
+		reporter = gameObject.GetComponent<Reporter>();
 	}
 
 	private void OnGUI()

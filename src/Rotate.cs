@@ -6,12 +6,12 @@ public class Rotate : MonoBehaviour
 
 	private void Start()
 	{
-		angle = base.transform.eulerAngles;
+		angle = transform.eulerAngles;
 	}
 
 	private void Update()
 	{
 		angle.y += Time.deltaTime * 100f;
-		base.transform.eulerAngles = angle;
+		transform.eulerAngles = angle;
 	}
 }

@@ -12,11 +12,11 @@ public class TestPromo : MonoBehaviour
 
 	public void btnZalrefenShowAds()
 	{
-		Object.FindObjectOfType<CrossPromo>().showZalrefenAds();
+		FindObjectOfType<CrossPromo>().showZalrefenAds();
 	}
 
 	public void btnZalrefenRequestAds()
 	{
-		Object.FindObjectOfType<CrossPromo>().requestZalrefenAds();
+		FindObjectOfType<CrossPromo>().requestZalrefenAds();
 	}
 }

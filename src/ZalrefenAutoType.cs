@@ -18,10 +18,8 @@ public class ZalrefenAutoType : MonoBehaviour
 
 	private IEnumerator TypeText(Text txt)
 	{
-		char[] array = message.ToCharArray();
-		for (int i = 0; i < array.Length; i++)
+		foreach (char c in message)
 		{
-			char c = array[i];
 			txt.text += c;
 			yield return 0;
 			yield return new WaitForSeconds(letterPause);

@@ -230,7 +230,7 @@ public class ZalrefenSdk : MonoBehaviour {
 			// ZalrefenCrossPromo must be assigned, since Instantiate throws on null. The copy is
 			// parented here so it persists with this object, and crossPromo is needed to show
 			// SABLOINTERSTITIAL.
-			GameObject tempCP = Instantiate(ZalrefenCrossPromo, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject tempCP = Instantiate(ZalrefenCrossPromo, Vector3.zero, Quaternion.identity);
 			tempCP.transform.SetParent(this.transform);
 			crossPromo = tempCP.GetComponentInChildren<CrossPromo>();
 			if (admobBanner) {

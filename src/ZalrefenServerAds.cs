@@ -117,7 +117,7 @@ public class ZalrefenServerAds : MonoBehaviour {
 					
 				// Contains matches any bundleId text that includes this app's identifier as a
 				// substring.
-				if(promoText.Contains(Application.identifier.ToString()))
+				if(promoText.Contains(Application.identifier))
 				{
 					Debug.Log ("Bundle Identifier matched");
 					adsValue = node.SelectSingleNode("adsEnabled").InnerText;
