@@ -31,7 +31,6 @@ public class LevelSelection : MonoBehaviour {
         // One page slide is derived from levelPart's starting x. A start at x 990 with adjustValue
         // 0.99 gives a segment of 1000.
         segment = levelPart.transform.position.x / adjustValue;
-        float p = levelPart.transform.position.x;
         srcBtnClick = gameObject.AddComponent<AudioSource>();
         Time.timeScale = 1;     // mean when u start level it should work normally
         for (int i = 0; i < levels.Length; i++)
